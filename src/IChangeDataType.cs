@@ -1,0 +1,8 @@
+namespace MachineLib
+{
+    public interface IChangeDataType
+    {
+        byte[] ToBytes();
+        object FromBytes(byte[] data);
+    }
+}
