@@ -69,6 +69,8 @@ namespace MachineLib
                 ipLocal = new IPEndPoint(IPAddress.Any, port);
                 Socket listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 listener.Bind(ipLocal);
+                // Port 0 lets the system choose a free port; the log line below reports it.
+                port = ((IPEndPoint)listener.LocalEndPoint).Port;
                 // The listener and both threads are started once. Calling Start twice fails at
                 // Bind and is only logged.
                 listener.Listen(backlog);
@@ -215,7 +217,7 @@ namespace MachineLib
                     totalRecerviceLen += lisTemp.Count;
 
                     //循环拆包操作
-                    while (totalRecerviceLen > headLength)
+                    while (totalRecerviceLen >= headLength)
                     {
                         int headIndex = 0;
                         //遍历接收到的总长度，每次取型同包头长度的数组与想要的包头比对，找到后跳出循环，找包头的操作

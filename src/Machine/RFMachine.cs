@@ -5,6 +5,7 @@ using UtilsLib.IO.Log;
 using System.Net.Sockets;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace MachineLib.Machine
 {
@@ -324,9 +325,9 @@ namespace MachineLib.Machine
                         }
                         if(action != null)
                         {
-                            // BeginInvoke runs the callback asynchronously, so a slow handler does
+                            // Task.Run runs the callback asynchronously, so a slow handler does
                             // not hold objLockSocket.
-                            action.BeginInvoke(this.MachineNo, tmpStatus, null, null);
+                            Task.Run(() => action(this.MachineNo, tmpStatus));
                         }
                     }
                 }
