@@ -39,6 +39,7 @@ namespace MachineLib.ChargeMachineModel
             Byte[] parkValueBytes = new Byte[8];
             Array.Copy(data, index, parkValueBytes, 0, parkValueBytes.Length);
             this.Series = StringToByte.byteToHexStr(parkValueBytes, parkValueBytes.Length);
+            index += parkValueBytes.Length;
 
             Byte[] memberValueByte = new Byte[16];
             Array.Copy(data, index, memberValueByte, 0, memberValueByte.Length);

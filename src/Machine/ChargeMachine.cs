@@ -161,6 +161,8 @@ namespace MachineLib.Machine
             else
             {
                 //断点续传
+                // The one-byte answer also releases SendFile, which waits for each chunk under command 5.
+                CommandSet("5", ChargeMachineModelFactory.FromBytes<InResponseBase>(recvData));
                 outObj = ProcessGetFilesBytes(ChargeMachineModelFactory.FromBytes<InGetFilesBytes>(recvData));
             }
 
