@@ -203,6 +203,7 @@ namespace MachineLib.Machine
                 // The command is always sent at least once, even when retryTimes is zero or
                 // negative. With retryTimes 3 and no reply, it is sent three times and waits up to
                 // 3 x 1500 ms = 4.5 s by default.
+                GetAutoResetEvent(command + strAutoReset);
                 do
                 {
                     SendData2Machine(command, domainData, logMaxLength);
@@ -251,8 +252,8 @@ namespace MachineLib.Machine
         {
             lock (this)
             {
-                // The entry is created on first request, so a reply that arrives before the waiter
-                // registers finds no key and is dropped by CommandSet.
+                // The entry is created on first request; the sender requests it before the first
+                // send, so a reply that arrives before the wait starts is kept for it.
                 if (!dicAutoResetEvent.ContainsKey(str))
                 {
                     dicAutoResetEvent.Add(str, new AutoResetEventObject(false));

@@ -62,7 +62,7 @@ namespace MachineLib.MachineFactory
         {
             Byte[] buffer = new byte[this.baseDataModel.Length];
             this.baseDataModel.CopyTo(buffer, 0);
-            Int16 iMachineNo = Int16.Parse(machineNo);
+            UInt16 iMachineNo = UInt16.Parse(machineNo);
             buffer[4] = (byte)((iMachineNo & 0xFF00) >> 8);
             buffer[5] = (byte)(iMachineNo & 0xFF);
             buffer[8] = Byte.Parse(command);

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using MachineLib.ChargeMachineModel;
 using Xunit;
@@ -14,6 +13,7 @@ namespace MachineLib.Tests
     public class ChargeMachineTests : IDisposable
     {
         private readonly KioskFactory factory = new KioskFactory();
+        private readonly ListLog log = new ListLog();
         private readonly MainServer<KioskFactory> server;
         private readonly TestDevice device;
 
@@ -24,7 +24,7 @@ namespace MachineLib.Tests
 
         public ChargeMachineTests()
         {
-            server = Server.Start<KioskFactory>(new ListLog(), out int port);
+            server = Server.Start<KioskFactory>(log, out int port);
             device = new TestDevice(port, factory);
             Ask(0x01);
         }
@@ -57,18 +57,27 @@ namespace MachineLib.Tests
 
         private T In<T>() => Assert.IsType<T>(Machine.LastIn);
 
-        private Task<InResponseBase> Push(InRequestBase request) => Task.Run(() => Machine.SendCommonMethod(request, 1, null, "", 2000));
+        private Task<InResponseBase> Push(InRequestBase request) => Task.Run(() => Machine.SendCommonMethod(request, 3, null, "", 1000));
 
         /// <summary>
-        /// Reads the pushed frame, checks its command and body, and answers it after a short delay.
+        /// Reads the pushed frame, checks its command and body, and answers it at once.
         /// </summary>
         private void Answer(int command, byte[] expectedBody, byte[] answer)
         {
             byte[] frame = device.ReadFrame();
             Assert.Equal(command, frame[8]);
             Assert.Equal(expectedBody, factory.GetDomainData(frame));
-            Thread.Sleep(100);
             device.Send(factory.Frame("7", command, answer));
+        }
+
+        /// <summary>
+        /// The push ended on the one answer it got: nothing was sent again.
+        /// </summary>
+        private InResponseBase SentOnce(Task<InResponseBase> push)
+        {
+            InResponseBase result = push.Result;
+            Assert.True(device.Silent(0));
+            return result;
         }
 
         private static void AssertCarInfo(byte[] reply, string carCode)
@@ -327,7 +336,8 @@ namespace MachineLib.Tests
         [Fact]
         public void SendFilePushesEveryChunkAsTheKioskAcknowledges()
         {
-            byte[] file = Enumerable.Range(0, 2600).Select(i => (byte)(i * 3)).ToArray();
+            byte[] file = Enumerable.Range(0, 30720).Select(i => (byte)(i * 3)).ToArray();
+            log.SentLineDelay = 50;
             Task send = Task.Run(() => Machine.SendFile(file));
 
             byte[] received = new byte[file.Length];
@@ -341,7 +351,6 @@ namespace MachineLib.Tests
                 isLast = chunk[6];
                 if (isLast == 0)
                 {
-                    Thread.Sleep(50);
                     device.Send(factory.Frame("7", 0x05, new byte[] { 1 }));
                 }
             }
@@ -375,11 +384,13 @@ namespace MachineLib.Tests
         [Fact]
         public void CashBoxPushParsesTheAnswerIntoMoneyBoxs()
         {
+            log.SentLineDelay = 50;
             Task<InResponseBase> push = Push(new InRequestGetCashboxInfo());
             Answer(0x83, new byte[] { 0 }, CashBoxBlock);
 
-            MoneyBoxs boxes = Assert.IsType<InResponseGetCashboxInfo>(push.Result).MachineMoneyBox;
-            Assert.Equal(0, push.Result.Result);
+            InResponseBase result = SentOnce(push);
+            MoneyBoxs boxes = Assert.IsType<InResponseGetCashboxInfo>(result).MachineMoneyBox;
+            Assert.Equal(0, result.Result);
             Assert.Equal(10000, boxes.TotalMoney);
             Assert.Equal((5000, 5), (boxes.NotesChangeBox1.Amount, boxes.NotesChangeBox1.dicMoneyDetail["Note_1000"].Counts));
             Assert.Equal((200, 4), (boxes.CoinChangeBox2.Amount, boxes.CoinChangeBox2.dicMoneyDetail["Coin_50"].Counts));
@@ -390,17 +401,18 @@ namespace MachineLib.Tests
         [Fact]
         public void CoinOrderPayResultAndUsingStatusPushesAreReleasedByTheirAnswers()
         {
+            log.SentLineDelay = 50;
             Task<InResponseBase> coin = Push(new InRequestGetCoinOrderInfo(new DateTime(2024, 1, 5, 8, 0, 0), new DateTime(2024, 1, 5, 18, 0, 0), 1000));
             Answer(0x80, Hex("20240105080000" + "20240105180000" + "000003E8"), new byte[] { 1 });
-            Assert.Equal(0, coin.Result.Result);
+            Assert.Equal(0, SentOnce(coin).Result);
 
             Task<InResponseBase> payResult = Push(new InRequestGetPayCodeResult(1, "1234", "T100", 1500, 0));
             Answer(0x81, Join(new byte[] { 1 }, Hex("0000000000001234"), Text("T100", 64), Hex("000005DC"), new byte[] { 0 }), new byte[] { 1 });
-            Assert.Equal(0, payResult.Result.Result);
+            Assert.Equal(0, SentOnce(payResult).Result);
 
             Task<InResponseBase> usingStatus = Push(new InRequestUsingStatusInfo(1));
             Answer(0x82, new byte[] { 1 }, new byte[] { 0 });
-            Assert.Equal(1, usingStatus.Result.Result);
+            Assert.Equal(1, SentOnce(usingStatus).Result);
         }
     }
 }

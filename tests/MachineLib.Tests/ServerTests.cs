@@ -51,11 +51,11 @@ namespace MachineLib.Tests
         [Fact]
         public void BuiltFrameCarriesMachineNoAndPassesCrcUntilAByteFlips()
         {
-            byte[] frame = factory.Frame("258", 4, new byte[] { 0x11, 0x22, 0x33 });
+            byte[] frame = factory.Frame("40000", 4, new byte[] { 0x11, 0x22, 0x33 });
 
-            Assert.Equal(new byte[] { 0x50, 0x4D, 0x31, 0x35, 0x01, 0x02, 0x00, 0x0E, 0x04, 0x11, 0x22, 0x33 }, frame[..12]);
+            Assert.Equal(new byte[] { 0x50, 0x4D, 0x31, 0x35, 0x9C, 0x40, 0x00, 0x0E, 0x04, 0x11, 0x22, 0x33 }, frame[..12]);
             Assert.True(factory.CheckCheckBit(frame));
-            Assert.Equal("258", factory.GetMachineNo(frame));
+            Assert.Equal("40000", factory.GetMachineNo(frame));
 
             frame[10] ^= 0x01;
             Assert.False(factory.CheckCheckBit(frame));

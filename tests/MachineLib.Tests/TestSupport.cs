@@ -18,7 +18,20 @@ namespace MachineLib.Tests
     {
         public readonly ConcurrentQueue<string> Lines = new ConcurrentQueue<string>();
 
-        public void WriteLogMessage(string message) => Lines.Enqueue(message);
+        /// <summary>
+        /// Milliseconds a slow log takes for the line of each frame the server has just sent, so
+        /// that a device's answer arrives before the server goes on to wait for it.
+        /// </summary>
+        public int SentLineDelay;
+
+        public void WriteLogMessage(string message)
+        {
+            if (message.StartsWith("返回消息到客户端"))
+            {
+                Thread.Sleep(SentLineDelay);
+            }
+            Lines.Enqueue(message);
+        }
 
         public void WriteErrorLogMessage(string message) => Lines.Enqueue(message);
     }
