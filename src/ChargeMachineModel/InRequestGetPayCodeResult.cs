@@ -78,8 +78,8 @@ namespace MachineLib.ChargeMachineModel
             //流水号
             arrOrderNumber = new byte[8];
             // Left-padding to 16 hex digits yields 8 bytes, so a serial like "1234" becomes 00 00
-            // 00 00 00 00 12 34; a longer serial would shift every later field.
-            arrOrderNumber = StringToByte.strToToHexByte(SerialNumber.PadLeft(16, '0'));
+            // 00 00 00 00 12 34; a longer serial is cut to its first 16 digits.
+            arrOrderNumber = StringToByte.strToToHexByte(SerialNumber.PadLeft(16, '0').Substring(0, 16));
             arrOrderNumber.CopyTo(arrData, nIndex);
             nIndex += arrOrderNumber.Length;
             //支付交易订单号

@@ -407,9 +407,8 @@ namespace MachineLib.ChargeMachineModel
 
             byte[] FloorByte = new Byte[1];
 
-            // Floor is one byte only while 0 to 255. A larger value gives 3 or more hex digits,
-            // and the longer array moves every later field.
-            FloorByte = StringToByte.strToToHexByte(Floor.ToString("x2"));
+            // Floor is one byte: the cast keeps the low byte, so a basement floor -1 is sent as 0xff.
+            FloorByte = StringToByte.strToToHexByte(((byte)Floor).ToString("x2"));
             FloorByte.CopyTo(results, index);
             index += FloorByte.Length;
 
@@ -436,7 +435,7 @@ namespace MachineLib.ChargeMachineModel
             index += Terminal_AreaNameByte.Length;
 
             byte[] Terminal_FloorByte = new Byte[1];
-            Terminal_FloorByte = StringToByte.strToToHexByte(Terminal_Floor.ToString("x2"));
+            Terminal_FloorByte = StringToByte.strToToHexByte(((byte)Terminal_Floor).ToString("x2"));
             Terminal_FloorByte.CopyTo(results, index);
             index += Terminal_FloorByte.Length;
 

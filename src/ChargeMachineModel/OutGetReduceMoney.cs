@@ -55,7 +55,7 @@ namespace MachineLib.ChargeMachineModel
         {
             byte[] sendData = new byte[18];
             int sendIndex = 0;
-            byte[] YFTypeData = Encoding.Default.GetBytes(YFType.ToArray(), 0, 1);
+            byte[] YFTypeData = Encoding.Default.GetBytes(YFType.PadRight(1, '\0')).Take(1).ToArray();
             YFTypeData.CopyTo(sendData, sendIndex);
             sendIndex = sendIndex + YFTypeData.Length;
             byte[] isValidData = new byte[1];

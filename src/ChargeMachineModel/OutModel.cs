@@ -57,9 +57,9 @@ namespace MachineLib.ChargeMachineModel
             int pos = 0;
             byte[] paytype = new byte[1] { (byte)this.PayType };
             paytype.CopyTo(bodyData, pos); pos += paytype.Length;
-            // The serial is padded to 16 hex digits, which gives 8 bytes. "123" becomes
+            // The serial is padded or cut to 16 hex digits, which gives 8 bytes. "123" becomes
             // "0000000000000123".
-            byte[] serialNumber = UtilsLib.StringToByte.strToToHexByte(this.SerialNumber.PadLeft(16, '0'));
+            byte[] serialNumber = UtilsLib.StringToByte.strToToHexByte(this.SerialNumber.PadLeft(16, '0').Substring(0, 16));
             serialNumber.CopyTo(bodyData, pos); pos += serialNumber.Length;
             byte[] strLen = new byte[1] { (byte)len };
             strLen.CopyTo(bodyData, pos); pos += strLen.Length;

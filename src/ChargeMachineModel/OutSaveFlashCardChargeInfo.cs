@@ -15,16 +15,16 @@ namespace MachineLib.ChargeMachineModel
 
         public OutSaveFlashCardChargeInfo()
         {
-            // Starts at -1, so ToBytes writes 0 unless resCode is set to 0.
+            // Starts at -1, so ToBytes writes 0 unless resCode is set to 1.
             resCode = -1;
         }
 
         /// <summary>
-        /// Only a resCode of 0 is sent as byte 1; any other value is sent as 0.
+        /// Only a resCode of 1 is sent as byte 1; any other value is sent as 0.
         /// </summary>
         public byte[] ToBytes()
         {
-            return new byte[1] { Convert.ToByte(resCode == 0 ? 1 : 0) };
+            return new byte[1] { Convert.ToByte(resCode == 1 ? 1 : 0) };
         }
 
         public object FromBytes(byte[] data)

@@ -61,7 +61,7 @@ namespace MachineLib.ChargeMachineModel
         /// </summary>
         public byte[] ToBytes()
         {
-            // Serial and money must yield exactly 8 and 4 bytes, or the copy overruns this buffer.
+            // The serial is cut to its first 16 hex digits, so it always fills 8 bytes.
             byte[] arrTmp = new byte[14];
             int nIndex = 0;
             byte[] arrResult = new byte[1];
@@ -71,7 +71,7 @@ namespace MachineLib.ChargeMachineModel
             arrResult = new byte[]{ (byte)PayType };
             Array.Copy(arrResult, 0, arrTmp, nIndex, arrResult.Length);
             nIndex += arrResult.Length;
-            byte[] arrOrderNumber = StringToByte.strToToHexByte(SerialNo.PadLeft(16, '0'));
+            byte[] arrOrderNumber = StringToByte.strToToHexByte(SerialNo.PadLeft(16, '0').Substring(0, 16));
             Array.Copy(arrOrderNumber, 0, arrTmp, nIndex, arrOrderNumber.Length);
             nIndex += arrOrderNumber.Length;
             // Money in 4 big-endian bytes, e.g. 250 becomes "FA", then "000000FA".

@@ -376,6 +376,7 @@ namespace MachineLib.Machine
                         else
                         {
                             log.WriteLogMessage("发送文件超时，终止发送");
+                            break;
                         }
                     }
                     else

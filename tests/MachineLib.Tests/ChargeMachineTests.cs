@@ -83,6 +83,7 @@ namespace MachineLib.Tests
         private static void AssertCarInfo(byte[] reply, string carCode)
         {
             Assert.Equal(Text(carCode, 16), reply[..16]);
+            Assert.Equal(new byte[] { 0xFF, 0xFE }, new[] { reply[20], reply[33] });
             Assert.Equal(Hex("20240105083000" + "20240105090000"), reply[50..64]);
             Assert.Equal(Hex("000005DC"), reply[69..73]);
         }
@@ -247,6 +248,9 @@ namespace MachineLib.Tests
             InGetReduceMoney model = In<InGetReduceMoney>();
             Assert.Equal(("L", "0102030405060708", "A", 5, "CP001"), (model.ParkType, model.ParkValue, model.YFType, model.YHLength, model.CodeConet));
             Assert.Equal(Join(Text("A", 1), new byte[] { 1 }, Hex("00000708"), Hex("000001F4"), Hex("000005DC"), Hex("000003E8")), reply);
+
+            byte[] untyped = Ask(0x0C, Text("L", 1), Hex("0102030405060708"), new byte[24], new byte[1], new byte[] { 5 }, Text("CP001", 5));
+            Assert.Equal((18, 0), (untyped.Length, (int)untyped[0]));
         }
 
         [Fact]
@@ -406,7 +410,7 @@ namespace MachineLib.Tests
             Answer(0x80, Hex("20240105080000" + "20240105180000" + "000003E8"), new byte[] { 1 });
             Assert.Equal(0, SentOnce(coin).Result);
 
-            Task<InResponseBase> payResult = Push(new InRequestGetPayCodeResult(1, "1234", "T100", 1500, 0));
+            Task<InResponseBase> payResult = Push(new InRequestGetPayCodeResult(1, "00000000000012345678", "T100", 1500, 0));
             Answer(0x81, Join(new byte[] { 1 }, Hex("0000000000001234"), Text("T100", 64), Hex("000005DC"), new byte[] { 0 }), new byte[] { 1 });
             Assert.Equal(0, SentOnce(payResult).Result);
 

@@ -42,6 +42,8 @@ namespace MachineLib.Tests
         {
             answer.CarCode = carCode;
             answer.AreaName = "B1";
+            answer.Floor = -1;
+            answer.Terminal_Floor = -2;
             answer.Terminal_AreaName = "East";
             answer.InTime = new DateTime(2024, 1, 5, 8, 30, 0);
             answer.PayTime = new DateTime(2024, 1, 5, 9, 0, 0);
@@ -53,7 +55,7 @@ namespace MachineLib.Tests
 
         public override OutGetCardInfo ProcessGetCardInfo(InGetCardInfo model) => Keep(model, new OutGetCardInfo { sectorNumber = 9, secretKey = "ABCDEF0123456789" });
 
-        public override OutSaveFlashCardChargeInfo ProcessSaveFlashCardChargeInfo(InSaveFlashCardChargeInfo model) => Keep(model, new OutSaveFlashCardChargeInfo { resCode = model.ChargeMount > 0 ? 0 : -1 });
+        public override OutSaveFlashCardChargeInfo ProcessSaveFlashCardChargeInfo(InSaveFlashCardChargeInfo model) => Keep(model, new OutSaveFlashCardChargeInfo { resCode = model.ChargeMount > 0 ? 1 : -1 });
 
         public override OutSaveChargeRecord ProcessSaveChargeRecord(InSaveChargeRecord model) => Keep(model, new OutSaveChargeRecord { resCode = model.SSMoney == model.ChargeAmount ? 0 : -1 });
 
@@ -85,9 +87,10 @@ namespace MachineLib.Tests
             UploadedBytes = btData;
         }
 
-        public override OutGetPayCode ProcessGetPayCode(InGetPayCode model) => Keep(model, new OutGetPayCode { PayType = model.PayType, SerialNumber = model.SerialNumber, PayCodeContent = "pay" + model.Money });
+        // Both payment answers carry an order id longer than the 16 digits the kiosk sent.
+        public override OutGetPayCode ProcessGetPayCode(InGetPayCode model) => Keep(model, new OutGetPayCode { PayType = model.PayType, SerialNumber = model.SerialNumber + "5678", PayCodeContent = "pay" + model.Money });
 
-        public override OutWxALiPay ProcessWxALiPay(InWxALiPay model) => Keep(model, new OutWxALiPay { PayType = model.PayType, SerialNo = model.SerialNo, Money = model.Money });
+        public override OutWxALiPay ProcessWxALiPay(InWxALiPay model) => Keep(model, new OutWxALiPay { PayType = model.PayType, SerialNo = model.SerialNo + "5678", Money = model.Money });
 
         public override OutGetOperateInfo ProcessGetOperateInfo(InGetOperateInfo model) => Keep(model, new OutGetOperateInfo { resCode = model.MachineMoneyBox.TotalMoney > 0 ? 0 : -1 });
 
