@@ -281,7 +281,9 @@ namespace MachineLib
                             {
                                     log.WriteLogMessage("crc校验错误" + tempCrc + " 数据总长度" + bufferCompleteData.Length + " 设备" + ipInfo);
                                 bufferCompleteData = new byte[bagLength];
-                                break;
+                                // The bad frame is already dropped, so the frames after it are
+                                // handled now.
+                                continue;
                             }
                             //处理机器相关信息
                         if (Process_ReviceInfo(soc, bufferCompleteData, isFirstConnect))

@@ -263,11 +263,10 @@ namespace MachineLib.Machine
         }
         private void RemoveAutoResetEvent(string str)
         {
-            // The unlocked check only skips taking the lock; the test is repeated under the lock
-            // because another thread may remove the key in between.
-            if (dicAutoResetEvent.ContainsKey(str))
+            // The dictionary is read only under the lock, as other threads change it under the lock.
+            lock (this)
             {
-                lock (this)
+                if (dicAutoResetEvent.ContainsKey(str))
                 {
                     if (dicAutoResetEvent.ContainsKey(str))
                     {

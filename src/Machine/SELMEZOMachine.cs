@@ -320,10 +320,11 @@ namespace MachineLib.Machine
                     JObject jobj = JObject.Parse(text);
                     if (jobj != null)
                     {
-                        // A reply missing either key throws here and falls through to the 255
-                        // result; milliseconds may already be unchanged at 0.
+                        // A reply missing either key throws here, before either result is set, and
+                        // falls through to the 255 result with milliseconds 0.
+                        int time = jobj["time"].Value<int>();
                         status = jobj["status"].Value<int>();
-                        milliseconds = jobj["time"].Value<int>();
+                        milliseconds = time;
                     }
                 }
                 catch (Exception ex)
