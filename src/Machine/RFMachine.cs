@@ -268,10 +268,7 @@ namespace MachineLib.Machine
             {
                 if (dicAutoResetEvent.ContainsKey(str))
                 {
-                    if (dicAutoResetEvent.ContainsKey(str))
-                    {
-                        dicAutoResetEvent.Remove(str);
-                    }
+                    dicAutoResetEvent.Remove(str);
                 }
             }
         }
