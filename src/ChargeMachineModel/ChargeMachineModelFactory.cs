@@ -12,12 +12,9 @@ namespace MachineLib.ChargeMachineModel
         /// </summary>
         public static T FromBytes<T>(byte[] data) where T : IChangeDataType, new()
         {
-            // For a reference type the default is null, so a new T is created; for a value type
-            // the default instance is used.
-            T t = default(T);
-            T t1 = t != null ? default(T) : new T();
+            T t = new T();
             // The cast relies on FromBytes returning the same type as T.
-            return (T)t1.FromBytes(data);
+            return (T)t.FromBytes(data);
         }
     }
 }

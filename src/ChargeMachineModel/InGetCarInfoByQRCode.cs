@@ -40,13 +40,10 @@ namespace MachineLib.ChargeMachineModel
             Array.Copy(data, offset, arrCode, 0, arrCode.Length);
             string  strCode= System.Text.Encoding.Default.GetString(arrCode);
             
-            // A one-element char array holds '\0', so TrimEnd removes only the trailing NUL
-            // padding.
-            char[] charsToTrim = new char[1];
-               // The code has to be decimal digit text. It is turned into uppercase hex at least
-               // 16 digits wide. For example "255" becomes "00000000000000FF". Anything else makes
-               // Convert.ToUInt64 throw.
-               this.Code = Convert.ToUInt64(strCode.TrimEnd(charsToTrim)).ToString("x2").PadLeft(16, '0').ToUpper();
+            // The code has to be decimal digit text. It is turned into uppercase hex at least
+            // 16 digits wide. For example "255" becomes "00000000000000FF". Anything else makes
+            // Convert.ToUInt64 throw.
+            this.Code = Convert.ToUInt64(strCode.TrimEnd(new char[] { '\0' })).ToString("x2").PadLeft(16, '0').ToUpper();
     
             return this;
         }

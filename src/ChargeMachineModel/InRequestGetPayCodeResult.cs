@@ -97,7 +97,7 @@ namespace MachineLib.ChargeMachineModel
             arrMoney = new byte[4];
             // Money goes out big-endian in 4 bytes, e.g. 1500 becomes "5dc", padded to "000005dc",
             // giving 00 00 05 DC.
-            arrMoney = StringToByte.strToToHexByte(Convert.ToInt32(Money).ToString("x2").PadLeft(8, '0'));
+            arrMoney = StringToByte.strToToHexByte(Money.ToString("x2").PadLeft(8, '0'));
             arrMoney.CopyTo(arrData, nIndex);
             nIndex += arrMoney.Length;
             //支付状态

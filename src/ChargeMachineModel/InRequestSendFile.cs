@@ -65,7 +65,7 @@ namespace MachineLib.ChargeMachineModel
         /// 构造函数，生成对象
         /// </summary>
         public InRequestSendFile(int OffSet, int IsLast, byte[] btData)
-            : base(5.ToString())
+            : base("5")
         {
             this.OffSet = OffSet;
             // btData must not be null. Its length fixes both the FileLength field and the frame

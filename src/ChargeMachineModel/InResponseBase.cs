@@ -66,7 +66,7 @@ namespace MachineLib.ChargeMachineModel
         public override object FromBytes(byte[] data)
         {
             int topIndex = 0;
-            byte[] moneyBoxsData1 = new byte[58];
+            byte[] moneyBoxsData1 = new byte[MoneyBoxs.MoneyBoxsBytesLength];
             Array.Copy(data, topIndex, moneyBoxsData1, 0, moneyBoxsData1.Length);
             MachineMoneyBox = new MoneyBoxs(moneyBoxsData1);
             topIndex += moneyBoxsData1.Length;

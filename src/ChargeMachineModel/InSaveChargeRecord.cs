@@ -217,7 +217,7 @@ namespace MachineLib.ChargeMachineModel
             byte[] arrChargeRuleId = new byte[1];
             Array.Copy(data, offset, arrChargeRuleId, 0, arrChargeRuleId.Length);
             // The rule id is a single byte, 0 to 255.
-            this.ChargeRuleId = Convert.ToInt32(arrChargeRuleId[0]);
+            this.ChargeRuleId = arrChargeRuleId[0];
             offset += arrChargeRuleId.Length;
 
             byte[] arrNonCashPayCode = new byte[64];

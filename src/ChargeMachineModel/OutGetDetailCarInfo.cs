@@ -61,7 +61,7 @@ namespace MachineLib.ChargeMachineModel
 
                     //入场时间
                     byte[] crdTm = new byte[7];
-                    crdTm = StringToByte.strToToHexByte(Convert.ToDateTime(m.CrdTm).ToString("yyyyMMddHHmmss"));
+                    crdTm = StringToByte.strToToHexByte(m.CrdTm.ToString("yyyyMMddHHmmss"));
                     crdTm.CopyTo(arrData, index);
                     index += crdTm.Length;
                     

@@ -45,7 +45,7 @@ namespace MachineLib.ChargeMachineModel
 
                     //入场时间
                     byte[] crdTm = new byte[7];
-                    crdTm = StringToByte.strToToHexByte(Convert.ToDateTime(m.CrdTm).ToString("yyyyMMddHHmmss"));
+                    crdTm = StringToByte.strToToHexByte(m.CrdTm.ToString("yyyyMMddHHmmss"));
                     crdTm.CopyTo(arrData, index);
                     index += crdTm.Length;
 
@@ -70,7 +70,7 @@ namespace MachineLib.ChargeMachineModel
                     byte[] text = new byte[32];
                     if (!string.IsNullOrEmpty(m.AreaName))
                     {
-                        Byte[] tempAreaName = System.Text.Encoding.Default.GetBytes(m.AreaName.ToString());
+                        Byte[] tempAreaName = System.Text.Encoding.Default.GetBytes(m.AreaName);
                         Array.Copy(tempAreaName, 0, text, 0, Math.Min(tempAreaName.Length, text.Length));
                     }
                     text.CopyTo(arrData, index);

@@ -84,15 +84,13 @@ namespace MachineLib.ChargeMachineModel
             // The wire flag is inverted from resCode: resCode 0 is sent as 1, any other value as
             // 0.
             resultr[0] = (byte)(resCode == 0 ? 1 : 0);
-            var d1 = resultr;
-            d1.CopyTo(b, pos);
-            pos += d1.Length;
+            resultr.CopyTo(b, pos);
+            pos += resultr.Length;
 
             resultr = new byte[1];
-            resultr[0] = (byte)(this.FileType);
-            var d2 = resultr;
-            d2.CopyTo(b, pos);
-            pos += d2.Length;
+            resultr[0] = (byte)this.FileType;
+            resultr.CopyTo(b, pos);
+            pos += resultr.Length;
 
 
             // The 32-byte detail block stays all zero unless FileType is 0 and FileDetail splits

@@ -159,7 +159,7 @@ namespace MachineLib.Machine
                         // which keeps large payloads out of the log.
                         if (length <= logMaxLength)
                         {
-                            strLog = strLog + UtilsLib.StringToByte.byteToHexStr(returnBuffer.ToArray(), returnBuffer.Length);
+                            strLog = strLog + UtilsLib.StringToByte.byteToHexStr(returnBuffer, returnBuffer.Length);
                         }
                         else
                         {
