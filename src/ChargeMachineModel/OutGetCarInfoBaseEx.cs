@@ -33,15 +33,15 @@ namespace MachineLib.ChargeMachineModel
             // overflow the buffer.
             baseResults.CopyTo(results, 0);
 
-            byte[] ReMainVipJM_Count = new byte[4];
+            byte[] AreaNameByte = new byte[4];
             // Zeros over offsets 16 to 19, which is where the 4-byte area name sits in the base
             // layout. The full name goes in the 32-byte field below.
-            ReMainVipJM_Count.CopyTo(results, 16);
+            AreaNameByte.CopyTo(results, 16);
 
-            byte[] FreeOutTime_Count = new byte[4];
+            byte[] Terminal_AreaNameByte = new byte[4];
             // Zeros over offsets 29 to 32, the 4-byte exit area name in the base layout. It is
             // replaced by the 32-byte field below.
-            FreeOutTime_Count.CopyTo(results, 29);
+            Terminal_AreaNameByte.CopyTo(results, 29);
 
             int index = 86;
             byte[] AreaName = new byte[32];

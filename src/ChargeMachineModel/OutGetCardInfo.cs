@@ -68,8 +68,8 @@ namespace MachineLib.ChargeMachineModel
             {
                 // The key is sent as its character bytes, not as decoded hex, so the default 16
                 // characters fill all 16 bytes; longer text makes CopyTo throw.
-                var array = System.Text.Encoding.Default.GetBytes(this.secretKey);
-                array.CopyTo(secretkey, 0);
+                var keyBytes = System.Text.Encoding.Default.GetBytes(this.secretKey);
+                keyBytes.CopyTo(secretkey, 0);
             }
 
 

@@ -50,10 +50,10 @@ namespace MachineLib.ChargeMachineModel
                     index += crdTm.Length;
 
                     //项目名称id
-                    byte[] areaName = new byte[4];
-                    areaName.CopyTo(arrData, index);
+                    byte[] areaId = new byte[4];
+                    areaId.CopyTo(arrData, index);
 
-                    index += areaName.Length;
+                    index += areaId.Length;
 
                     //停车编号
                     byte[] parkingNo = new byte[8];
@@ -67,15 +67,15 @@ namespace MachineLib.ChargeMachineModel
                     index += parkingNo.Length;
 
                     //项目名称
-                    byte[] text = new byte[32];
+                    byte[] areaName = new byte[32];
                     if (!string.IsNullOrEmpty(m.AreaName))
                     {
                         Byte[] tempAreaName = System.Text.Encoding.Default.GetBytes(m.AreaName);
-                        Array.Copy(tempAreaName, 0, text, 0, Math.Min(tempAreaName.Length, text.Length));
+                        Array.Copy(tempAreaName, 0, areaName, 0, Math.Min(tempAreaName.Length, areaName.Length));
                     }
-                    text.CopyTo(arrData, index);
+                    areaName.CopyTo(arrData, index);
 
-                    index += text.Length;
+                    index += areaName.Length;
                 }
             }
 

@@ -110,17 +110,17 @@ namespace MachineLib.ChargeMachineModel
                         // offset 16 in a 7-byte slot, so bytes 23 to 31 stay zero.
                         var fileNameArray = new byte[16];
 
-                        var FileNameArray = System.Text.Encoding.Default.GetBytes(FileName);
+                        var fileNameBytes = System.Text.Encoding.Default.GetBytes(FileName);
                         // A name longer than 16 bytes in the default encoding makes CopyTo throw.
-                        FileNameArray.CopyTo(fileNameArray, 0);
+                        fileNameBytes.CopyTo(fileNameArray, 0);
 
 
                         var vkArray = new byte[7];
-                        var VK = StringToByte.strToToHexByte(vk);
+                        var vkBytes = StringToByte.strToToHexByte(vk);
 
                         // The hex text must decode to at most 7 bytes or CopyTo throws; shorter
                         // values are zero-padded on the right.
-                        VK.CopyTo(vkArray, 0);
+                        vkBytes.CopyTo(vkArray, 0);
 
                         fileNameArray.CopyTo(fileDetail, 0);
                         vkArray.CopyTo(fileDetail, 16);

@@ -16,136 +16,136 @@ namespace MachineLib.SELMEZOModel
         /// <summary>
         /// Fields are named in snake_case to match the platform's message keys.
         /// </summary>
-        string openid1;
+        string _openid;
 
         public string openid
         {
-            get { return openid1; }
-            set { openid1 = value; }
+            get { return _openid; }
+            set { _openid = value; }
         }
-        string plate_no1;
+        string _plate_no;
 
         public string plate_no
         {
-            get { return plate_no1; }
-            set { plate_no1 = value; }
+            get { return _plate_no; }
+            set { _plate_no = value; }
         }
 
-        string corrected_plate1;
+        string _corrected_plate;
 
         public string corrected_plate
         {
-            get { return corrected_plate1; }
-            set { corrected_plate1 = value; }
+            get { return _corrected_plate; }
+            set { _corrected_plate = value; }
         }
 
         /// <summary>
         /// Amounts, times and statuses are kept as text exactly as they arrive, with no parsing or
         /// range checks here.
         /// </summary>
-        string check_status1;
+        string _check_status;
 
         public string check_status
         {
-            get { return check_status1; }
-            set { check_status1 = value; }
+            get { return _check_status; }
+            set { _check_status = value; }
         }
 
-        string entering_datetime1;
+        string _entering_datetime;
 
         public string entering_datetime
         {
-            get { return entering_datetime1; }
-            set { entering_datetime1 = value; }
+            get { return _entering_datetime; }
+            set { _entering_datetime = value; }
         }
 
-        string leaving_datetime1;
+        string _leaving_datetime;
 
         public string leaving_datetime
         {
-            get { return leaving_datetime1; }
-            set { leaving_datetime1 = value; }
+            get { return _leaving_datetime; }
+            set { _leaving_datetime = value; }
         }
 
-        string amount_receivable1;
+        string _amount_receivable;
 
         public string amount_receivable
         {
-            get { return amount_receivable1; }
-            set { amount_receivable1 = value; }
+            get { return _amount_receivable; }
+            set { _amount_receivable = value; }
         }
 
-        string amount_received1;
+        string _amount_received;
 
         public string amount_received
         {
-            get { return amount_received1; }
-            set { amount_received1 = value; }
+            get { return _amount_received; }
+            set { _amount_received = value; }
         }
 
-        string discount_amount1;
+        string _discount_amount;
 
         public string discount_amount
         {
-            get { return discount_amount1; }
-            set { discount_amount1 = value; }
+            get { return _discount_amount; }
+            set { _discount_amount = value; }
         }
 
-        string lane_name1;
+        string _lane_name;
 
         public string lane_name
         {
-            get { return lane_name1; }
-            set { lane_name1 = value; }
+            get { return _lane_name; }
+            set { _lane_name = value; }
         }
 
-        string user_type1;
+        string _user_type;
 
         public string user_type
         {
-            get { return user_type1; }
-            set { user_type1 = value; }
+            get { return _user_type; }
+            set { _user_type = value; }
         }
 
-        string last_charge_datetime1;
+        string _last_charge_datetime;
 
         public string last_charge_datetime
         {
-            get { return last_charge_datetime1; }
-            set { last_charge_datetime1 = value; }
+            get { return _last_charge_datetime; }
+            set { _last_charge_datetime = value; }
         }
-        string charge_datetime1;
+        string _charge_datetime;
 
         public string charge_datetime
         {
-            get { return charge_datetime1; }
-            set { charge_datetime1 = value; }
+            get { return _charge_datetime; }
+            set { _charge_datetime = value; }
         }
-        string bill_update_status1;
+        string _bill_update_status;
 
         public string bill_update_status
         {
-            get { return bill_update_status1; }
-            set { bill_update_status1 = value; }
+            get { return _bill_update_status; }
+            set { _bill_update_status = value; }
         }
 
         /// <summary>
         /// May be null when the message leaves it out, so check before you iterate.
         /// </summary>
-        List<DiscountClass> discount_items1;
+        List<DiscountClass> _discount_items;
 
         public List<DiscountClass> discount_items
         {
-            get { return discount_items1; }
-            set { discount_items1 = value; }
+            get { return _discount_items; }
+            set { _discount_items = value; }
         }
 
-        string entering_lane_name1;
+        string _entering_lane_name;
 
         public string entering_lane_name
         {
-            get { return entering_lane_name1; }
-            set { entering_lane_name1 = value; }
+            get { return _entering_lane_name; }
+            set { _entering_lane_name = value; }
         }
 
         /// <summary>
@@ -159,20 +159,20 @@ namespace MachineLib.SELMEZOModel
         /// <summary>
         /// May be null when the message leaves it out, so check before you iterate.
         /// </summary>
-        List<ChargeRecord> charge_records1;
+        List<ChargeRecord> _charge_records;
 
         public List<ChargeRecord> charge_records
         {
-            get { return charge_records1; }
-            set { charge_records1 = value; }
+            get { return _charge_records; }
+            set { _charge_records = value; }
         }
 
-        string allow_discount1;
+        string _allow_discount;
 
         public string allow_discount
         {
-            get { return allow_discount1; }
-            set { allow_discount1 = value; }
+            get { return _allow_discount; }
+            set { _allow_discount = value; }
         }
     }
 }

@@ -14,28 +14,28 @@ namespace MachineLib.SELMEZOModel
         /// <summary>
         /// Values are kept as strings exactly as they arrive, with no checks.
         /// </summary>
-        string uuid1;
+        string _uuid;
 
         public string uuid
         {
-            get { return uuid1; }
-            set { uuid1 = value; }
+            get { return _uuid; }
+            set { _uuid = value; }
         }
 
-        string alarm_code1;
+        string _alarm_code;
 
         public string alarm_code
         {
-            get { return alarm_code1; }
-            set { alarm_code1 = value; }
+            get { return _alarm_code; }
+            set { _alarm_code = value; }
         }
 
-        string note1;
+        string _note;
 
         public string note
         {
-            get { return note1; }
-            set { note1 = value; }
+            get { return _note; }
+            set { _note = value; }
         }
     }
 }
