@@ -4,7 +4,8 @@ namespace MachineLib.SELMEZOModel
     /// 动作确认
     /// </summary>
     public class Out_equipment_confirm_charge : OutBaseModel
-    {        /// <summary>
+    {
+        /// <summary>
         /// 0:非零元车出场 1：零元车出场
         /// </summary>
         public string zero_pay_type = "";
