@@ -32,7 +32,6 @@ namespace MachineLib.ChargeMachineModel
             //id内容
             Byte[] parkValueBytes = new Byte[32];
             Array.Copy(data, index, parkValueBytes, 0, parkValueBytes.Length);
-            string szMes = StringToByte.byteToHexStr(parkValueBytes, parkValueBytes.Length);
             index += parkValueBytes.Length;
             switch (this.ParkType)
             {
