@@ -29,7 +29,8 @@ namespace MachineLib.SELMEZOModel
         }
 
         /// <summary>
-        /// The topic is fixed as "sp_car_park_to_platform". data_no and data are defined by the business carried in the exchange.
+        /// The topic is fixed as "sp_car_park_to_platform".
+        /// data_no and data are defined by the business carried in the exchange.
         /// </summary>
         public In_sp_car_park_to_platform(string mid) : base(mid, "sp_car_park_to_platform")
         { }
